@@ -26,7 +26,7 @@ namespace Torvoza.Authorization.Tests
             RemotingConfiguration.RegisterWellKnownServiceType(typeof(HaspService), url.AbsolutePath.TrimStart('/'), WellKnownObjectMode.Singleton);
         }
 
-        private static HaspPackage LoggedInPackage()
+        private static HaspPackage PosPackage()
         {
             return new HaspPackage(new LoginInfo { ID = "u01", FeatureID = (int)FeatureEnum.Pos });
         }
@@ -34,7 +34,7 @@ namespace Torvoza.Authorization.Tests
         [Fact]
         public void SessionCallsComeBackRefused()
         {
-            HaspPackage package = LoggedInPackage();
+            HaspPackage package = PosPackage();
 
             Assert.Equal(HaspStatus.HaspNotFound, package.Login());
             Assert.Equal(HaspStatus.HaspNotFound, package.Accessing());
@@ -44,7 +44,7 @@ namespace Torvoza.Authorization.Tests
         [Fact]
         public void IsVersionReportsTheEditionReadsStatusAndFalse()
         {
-            HaspPackage package = LoggedInPackage();
+            HaspPackage package = PosPackage();
             bool isVersion;
 
             Assert.Equal(HaspStatus.HaspNotFound, package.IsVersion(VersionEnum.DRP, out isVersion));
@@ -56,7 +56,7 @@ namespace Torvoza.Authorization.Tests
         [Fact]
         public void AddOnAndMemoryReadsComeBackRefusedAndEmpty()
         {
-            HaspPackage package = LoggedInPackage();
+            HaspPackage package = PosPackage();
             bool haveExtVersion;
             string text;
 
@@ -75,7 +75,7 @@ namespace Torvoza.Authorization.Tests
         [Fact]
         public void RefreshTimeIsTheServicesSetting()
         {
-            Assert.Equal(45, LoggedInPackage().RefreshTime);
+            Assert.Equal(45, PosPackage().RefreshTime);
         }
     }
 }
