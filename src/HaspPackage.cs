@@ -71,8 +71,7 @@ namespace Torvoza.Authorization.Package
         {
             // Login sends the whole LoginInfo object, while the other calls send only the ClientID
             // built in the constructor.
-            HaspStatus status = hasp.Login(this.LoginInfo);
-            return status;
+            return hasp.Login(this.LoginInfo);
         }
 
         /// <summary>
@@ -81,8 +80,7 @@ namespace Torvoza.Authorization.Package
         /// <returns></returns>
         public HaspStatus Logout()
         {
-            HaspStatus status = hasp.Logout(this.LoginInfo.ClientID);
-            return status;
+            return hasp.Logout(this.LoginInfo.ClientID);
         }
 
         /// <summary>
@@ -426,8 +424,7 @@ namespace Torvoza.Authorization.Package
         /// <returns></returns>
         public HaspStatus GetMemoryText(int filePos, int fileLength,out string text)
         {
-            HaspStatus status = hasp.GetMemoryText(this.LoginInfo.ClientID,filePos,fileLength,out text);
-            return status;
+            return hasp.GetMemoryText(this.LoginInfo.ClientID,filePos,fileLength,out text);
         }
 
         /// <summary>
@@ -439,8 +436,7 @@ namespace Torvoza.Authorization.Package
         {
             // Add-on letters live in their own 32-character block at offset 3840, apart from the
             // 16-character edition codes read at offsets 0, 16 and 32.
-            HaspStatus status = hasp.GetMemoryText(this.LoginInfo.ClientID, 3840, 32, out text);
-            return status;
+            return hasp.GetMemoryText(this.LoginInfo.ClientID, 3840, 32, out text);
         }
 
         /// <summary>
